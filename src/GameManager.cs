@@ -1,0 +1,183 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+
+public class GameManager : MonoBehaviour
+{
+    private int arrivedChild;
+    private int hitedChild;
+    int score;
+    public int level;
+
+    public TextMeshProUGUI childNumberText;
+    public TextMeshProUGUI hitedChildText;
+    public TextMeshProUGUI enterText;
+    public TextMeshProUGUI gameOverText;
+    public TextMeshProUGUI levelText;
+
+    public ScrollRect guideScrollView;
+
+ 
+
+
+    GameObject player;
+    GameObject barrier;
+
+    GameObject[] kids;
+    GameObject[] cars;
+
+    /// <summary>
+    /// Start stages: 2 shows the guide, 1 waits for Enter to begin, 0 is running. SpawnManager
+    /// keeps its own copy of this count.
+    /// </summary>
+    private int started = 2;
+
+    void Start()
+    {
+
+        player = GameObject.Find("Player").gameObject;
+        barrier = GameObject.Find("Barrier").gameObject;
+
+        gameRunning(false);
+
+        level = 0;
+        score = 0;
+
+
+        childNumberText.gameObject.SetActive(false);
+        hitedChildText.gameObject.SetActive(false);
+        levelText.gameObject.SetActive(false);
+        enterText.gameObject.SetActive(false);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        // Uses key-up so the same Enter press cannot also pass the stage-1 key-down check below.
+        if (started == 2 && Input.GetKeyUp(KeyCode.Return))
+        {
+            guideScrollView.gameObject.SetActive(false);
+            started--;
+            enterText.gameObject.SetActive(true);
+        }
+
+        // Level rises every five arrivals: level 0 needs 5, level 1 needs 10. Exact equality fires
+        // once per threshold, since arrivals only grow by one.
+        if (arrivedChild == (level + 1) * 5)
+        {
+            LevelUp();
+        }
+
+
+       levelText.SetText("LEVEL" + (level+1).ToString(), true);
+
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            Application.Quit();
+        }
+
+        if (Input.GetKeyDown(KeyCode.Return) && started == 1)
+        {
+            gameRunning(true);
+            started--;
+            enterText.gameObject.SetActive(false);
+            childNumberText.gameObject.SetActive(true);
+            hitedChildText.gameObject.SetActive(true);
+            levelText.gameObject.SetActive(true);
+        }
+        
+
+        childNumberText.SetText("ARRIVED CHILD: " + arrivedChild.ToString(), true);
+        hitedChildText.SetText("HITED CHILD: " + hitedChild.ToString(), true);
+
+        // Checked every frame, so after ten hits the game stays stopped and keeps clearing kids
+        // and cars.
+        if (hitedChild >= 10)
+        {
+            gameRunning(false);
+            Debug.Log("Game Over!!!");
+
+            gameOverText.SetText("GAME OVER! YOUR SCORE: [" + score.ToString() + "]", true);
+        }
+    }
+
+    public void NewChildarrive()
+    {
+        arrivedChild++;
+
+        // Each arrival is worth the displayed level number: at level 0 it adds 1.
+        score = score + (level + 1);
+
+        Debug.Log("Number of arrived child: " + arrivedChild.ToString());
+    }
+
+    public void NewChildHited()
+    {
+        hitedChild++;
+    }
+
+    /// <summary>
+    /// Turns player and barrier control on or off; stopping also removes all kids and cars.
+    /// </summary>
+    private void gameRunning(bool running)
+    {
+        if(player != null)
+            player.GetComponent<PlayerController>().enabled = running;
+
+        if (barrier != null)
+            barrier.GetComponent<BarrierController>().enabled = running;
+
+        if (running == false)
+        {
+
+
+            GameObject[] hitedKids = GameObject.FindGameObjectsWithTag("kid");
+            if (hitedKids.Length != 0)
+            {
+
+
+                foreach (GameObject hitedKid in hitedKids)
+                {
+                    if (hitedKid != null)
+                        Destroy(hitedKid);
+
+                }
+            }
+
+            GameObject[] wideCars = GameObject.FindGameObjectsWithTag("Car");
+
+            if (wideCars.Length != 0)
+            {
+
+
+                foreach (GameObject wideCar in wideCars)
+                {
+                    if (wideCar != null)
+                        Destroy(wideCar);
+
+                }
+            }
+
+            // The player is removed only once the game has really started, not on the initial stop
+            // in Start.
+            if (started == 0)
+            {
+                Destroy(player);
+                player = null;
+            }
+            
+        }
+
+      
+    }
+
+    private void LevelUp()
+    {
+        level++;
+    }
+
+ 
+
+
+}
