@@ -81,7 +81,7 @@ public static class Scene
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (words is ["show"])
             Console.WriteLine(Show());
-        if (words.Length == 0 || words is ["show"])
+        if (words is [] or ["show"])
             return;
         var keys = new List<KeyCode>();
         var frames = 1;
