@@ -17,7 +17,7 @@ public class KidController : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        player = GameObject.Find("Player").gameObject;
+        player = GameObject.Find("Player");
         controlSpace = GameObject.Find("ControlSpace").gameObject;
 
         kidRB = GetComponent<Rigidbody>();

@@ -228,6 +228,10 @@ public class GameTests
         Assert.True(Player == null);
         Assert.False(Barrier.GetComponent<BarrierController>().enabled);
         Assert.Equal(2.6, Object.FindObjectOfType<ControlSpace>().transform.position.x, 3);
+        var log = new StringWriter();
+        System.Console.SetError(log);
+        Scene.Run("30");
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
