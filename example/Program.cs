@@ -54,7 +54,7 @@ public static class Scene
     static TextMeshProUGUI Text(string name, string text)
     {
         var shown = Make(name, 0, 0, 0).AddComponent<TextMeshProUGUI>();
-        shown.SetText(text, true);
+        shown.SetText(text);
         return shown;
     }
 

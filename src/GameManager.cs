@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour
         }
 
 
-       levelText.SetText("LEVEL" + (level+1).ToString(), true);
+       levelText.SetText("LEVEL" + (level+1).ToString());
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -88,8 +88,8 @@ public class GameManager : MonoBehaviour
         }
         
 
-        childNumberText.SetText("ARRIVED CHILD: " + arrivedChild.ToString(), true);
-        hitedChildText.SetText("HITED CHILD: " + hitedChild.ToString(), true);
+        childNumberText.SetText("ARRIVED CHILD: " + arrivedChild.ToString());
+        hitedChildText.SetText("HITED CHILD: " + hitedChild.ToString());
 
         // Checked every frame, so after ten hits the game stays stopped and keeps clearing kids
         // and cars.
@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
             gameRunning(false);
             Debug.Log("Game Over!!!");
 
-            gameOverText.SetText("GAME OVER! YOUR SCORE: [" + score.ToString() + "]", true);
+            gameOverText.SetText("GAME OVER! YOUR SCORE: [" + score.ToString() + "]");
         }
     }
 
