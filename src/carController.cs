@@ -23,7 +23,7 @@ public class carController : MonoBehaviour
     {
 
         // Speed follows the current level each frame: level 0 gives 8, level 2 gives 18.
-        speed = 8 + gm.GetComponent<GameManager>().level * 5;
+        speed = 8 + gm.level * 5;
         transform.Translate(Vector3.forward * Time.deltaTime * speed);
 
         if (transform.position.y < -5)
