@@ -18,7 +18,6 @@ public class PlayerController : MonoBehaviour
     {
 
         horizontalInput = Input.GetAxis("Horizontal");
-        Input.GetAxis("Vertical");
         Vector3 direction = new Vector3(horizontalInput, 0, 0);
 
         // Moves along x only; SimpleMove scales by frame time itself and applies gravity.
