@@ -12,7 +12,7 @@ public class ControlSpace : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        player = GameObject.Find("Player").gameObject;
+        player = GameObject.Find("Player");
         material.SetColor("_Color", new Color(0.6f, 0.6f, 0.6f, 0.3f));
 
     }

@@ -35,8 +35,8 @@ public class GameManager : MonoBehaviour
     void Start()
     {
 
-        player = GameObject.Find("Player").gameObject;
-        barrier = GameObject.Find("Barrier").gameObject;
+        player = GameObject.Find("Player");
+        barrier = GameObject.Find("Barrier");
 
         gameRunning(false);
 

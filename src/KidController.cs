@@ -18,7 +18,7 @@ public class KidController : MonoBehaviour
     void Start()
     {
         player = GameObject.Find("Player");
-        controlSpace = GameObject.Find("ControlSpace").gameObject;
+        controlSpace = GameObject.Find("ControlSpace");
 
         kidRB = GetComponent<Rigidbody>();
 
