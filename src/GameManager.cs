@@ -132,29 +132,29 @@ public class GameManager : MonoBehaviour
         {
 
 
-            GameObject[] hitedKids = GameObject.FindGameObjectsWithTag("kid");
-            if (hitedKids.Length != 0)
+            GameObject[] allKids = GameObject.FindGameObjectsWithTag("kid");
+            if (allKids.Length != 0)
             {
 
 
-                foreach (GameObject hitedKid in hitedKids)
+                foreach (GameObject kid in allKids)
                 {
-                    if (hitedKid != null)
-                        Destroy(hitedKid);
+                    if (kid != null)
+                        Destroy(kid);
 
                 }
             }
 
-            GameObject[] wideCars = GameObject.FindGameObjectsWithTag("Car");
+            GameObject[] allCars = GameObject.FindGameObjectsWithTag("Car");
 
-            if (wideCars.Length != 0)
+            if (allCars.Length != 0)
             {
 
 
-                foreach (GameObject wideCar in wideCars)
+                foreach (GameObject car in allCars)
                 {
-                    if (wideCar != null)
-                        Destroy(wideCar);
+                    if (car != null)
+                        Destroy(car);
 
                 }
             }
