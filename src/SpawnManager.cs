@@ -57,11 +57,11 @@ public class SpawnManager : MonoBehaviour
 
         Vector3 spawnPosCar = new Vector3(spawnPositionsXCar[randomCarSpawnPos], 0, 90);
 
-        int randomCarPrefabIndexRight = Random.Range(0, carPrefabs.Length);
+        int randomCarPrefabIndex = Random.Range(0, carPrefabs.Length);
 
 
 
-        Instantiate(carPrefabs[randomCarPrefabIndexRight], spawnPosCar, carPrefabs[randomCarPrefabIndexRight].transform.rotation);
+        Instantiate(carPrefabs[randomCarPrefabIndex], spawnPosCar, carPrefabs[randomCarPrefabIndex].transform.rotation);
 
     }
 
